@@ -1,0 +1,16 @@
+using UnityEngine;
+using System.Collections;
+
+public class Despawn : MonoBehaviour {
+
+	public float waitTime;
+	
+	IEnumerator Start() {
+
+		yield return new WaitForSeconds(waitTime);
+
+		PoolManager.Pools["GameStuff"].Despawn(transform);
+
+	}
+
+}
