@@ -549,6 +549,7 @@ public class Monster : MonoBehaviour {
 			if (!playAud && o.tag == "mT") {
 				if (meatNum == 0) {
 					chewing = true;
+					StartCoroutine("Chew");
 				}
 				StartCoroutine("DespawnMeat", o.transform);
 			}

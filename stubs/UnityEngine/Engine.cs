@@ -53,6 +53,11 @@ namespace UnityEngine
 
 		internal static void Write(string line) { Output(line); }
 
+		// The scene object of that name, an active one first.
+		public static GameObject Find(string name) {
+			return objects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		}
+
 		public static void Reset() {
 			objects.Clear();
 			behaviours.Clear();

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's value types and maths (Vector2, Vector3, Quaternion, Color,
 // Color32, Rect, Mathf, Random), with the members the game's scripts and the player host call.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -13,7 +14,8 @@ namespace UnityEngine
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")"; }
+		internal static string F(float v) { return v.ToString("0.00", CultureInfo.InvariantCulture); }
+		public override string ToString() { return "(" + F(x) + ", " + F(y) + ")"; }
 	}
 
 	public struct Vector3
@@ -51,7 +53,7 @@ namespace UnityEngine
 			return current + d / m * maxDelta;
 		}
 		public static Vector3 ClampMagnitude(Vector3 v, float max) { return v.magnitude > max ? v.normalized * max : v; }
-		public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")"; }
+		public override string ToString() { return "(" + Vector2.F(x) + ", " + Vector2.F(y) + ", " + Vector2.F(z) + ")"; }
 	}
 
 	public struct Quaternion
