@@ -214,6 +214,7 @@ static class Scenes
 	static void Tutorial() {
 		global::Tutorial t = Cam(3f).gameObject.AddComponent<global::Tutorial>();
 		t.p1 = true;
+		Obj("LevelPool").AddComponent<SpawnPool>().poolName = "LevelPool";
 		t.menuT = Button("menuT", -1.3f, 2.5f);
 		t.menuCol = t.menuT.collider;
 		t.playT = Button("playT", 3f, -2.3f);
