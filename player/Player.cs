@@ -100,8 +100,8 @@ public static class Player
 	}
 
 	static GameObject Active(string name) {
-		GameObject go = Engine.Find(name);
-		if (go != null && go.activeInHierarchy) return go;
+		GameObject go = Engine.Find(name, true);
+		if (go != null) return go;
 		Engine.Output("error no active object " + name);
 		return null;
 	}
@@ -143,7 +143,7 @@ public static class Player
 				else RateMe.Answer(a[0]);
 				break;
 			case "show":
-				go = Engine.Find(a[0]);
+				go = Engine.Find(a[0], false);
 				if (go == null) Engine.Output("error no object " + a[0]);
 				else Engine.Output(Show(go));
 				break;

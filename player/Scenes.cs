@@ -44,6 +44,7 @@ static class Scenes
 			bgm.audPaused = go.AddComponent<AudioPaused>();
 			bgm.ambience = Obj("ambience", go.transform, 0f, 0f, 0f, "bgmC").AddComponent<AudioSource>();
 			bgm.ambience.volume = 0f;
+			bgm.ambience.clip = Clip("ambience");
 			Fill(bgm);
 		}
 		Kept("bgmC", "ambience");
@@ -206,7 +207,7 @@ static class Scenes
 		spawner.poolName = "GameStuff";
 		spawner.prefab = Prefab(() => With(Obj("sparkle"), go => {
 			go.AddComponent<ParticleSystem>();
-			go.AddComponent<Despawn>().waitTime = 2f;
+			go.AddComponent<Despawn>().waitTime = 2.5f;
 		})).GetComponent<ParticleSystem>();
 		Fill(c);
 	}
@@ -271,7 +272,7 @@ static class Scenes
 
 	static Rigidbody Body(string name, float x) {
 		GameObject go = Obj(name, null, x, 1f, 0f, null, 0.5f);
-		go.AddComponent<AudioSource>();
+		go.AddComponent<AudioSource>().clip = Clip(name);
 		Hit(go);
 		Rigidbody r = go.AddComponent<Rigidbody>();
 		r.isKinematic = true;
@@ -306,7 +307,7 @@ static class Scenes
 
 	static void Clouds(float y) {
 		Transform clouds = Obj("clouds", null, 0f, y, 8f, "cl").transform;
-		for (int i = 1; i <= 3; i++) Obj("cloud" + i, clouds, i * 1.5f - 3f).AddComponent<global::Clouds>();
+		for (int i = 1; i <= 3; i++) Obj("cloud" + i, clouds, i * 2.3f - 5.6f).AddComponent<global::Clouds>();
 	}
 
 	static GameObject Leaf() {

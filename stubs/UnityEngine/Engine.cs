@@ -53,9 +53,9 @@ namespace UnityEngine
 
 		internal static void Write(string line) { Output(line); }
 
-		// The scene object of that name, an active one first.
-		public static GameObject Find(string name) {
-			return objects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		// The first scene object of that name, or the first active one.
+		public static GameObject Find(string name, bool active) {
+			return objects.FirstOrDefault(o => o.name == name && (o.activeInHierarchy || !active));
 		}
 
 		public static void Reset() {
