@@ -135,10 +135,10 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing is drawn, so the quality level changes nothing.
 	public static class QualitySettings
 	{
-		public static int level;
-		public static void SetQualityLevel(int index) { level = index; }
+		public static void SetQualityLevel(int index) { }
 	}
 
 	public static class RenderSettings
