@@ -57,6 +57,7 @@ public static class Player
 		Engine.LoadScene(scene);
 		for (int s = 0; s < steps.Length && !Engine.HasQuit; s += Arity(steps[s]) + 1)
 			Step(steps[s], steps.Skip(s + 1).Take(Arity(steps[s])).ToArray());
+		if (steps.Length == 0) Frames(10f);
 
 		PlayerPrefs.Save();
 		Engine.Output("scene " + Engine.CurrentScene);

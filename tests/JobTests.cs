@@ -12,7 +12,7 @@ public class JobTests
 	[InlineData("", "1", "3")]
 	[InlineData("int TimesOpened = 4\nint FreePass = 1", "5", "1")]
 	public void StartCountsTheLaunchSeedsFreePassOnceAndQuitsWhileNotGenuine(string prefs, string opened, string freePass) {
-		List<string> lines = Run(prefs, "wait", "5");
+		List<string> lines = Run(prefs);
 		Assert.Equal(new[] { "Splash", "Splash" }, Scenes(lines));
 		Assert.Contains("quit", lines);
 		Assert.Equal(opened, Pref(lines, "TimesOpened"));
