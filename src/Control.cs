@@ -828,6 +828,7 @@ public class Control : MonoBehaviour {
 	}
 	
 	void Unpause () {
+		StopCoroutine("Pause");
 		StartCoroutine("PlaySound");
 		
 		_pausePlayButton.localScale = new Vector3(1f, 1f, 1f);

@@ -5,7 +5,7 @@ public class Despawn : MonoBehaviour {
 
 	public float waitTime;
 	
-	IEnumerator Start() {
+	IEnumerator OnSpawned() {
 
 		yield return new WaitForSeconds(waitTime);
 

@@ -94,7 +94,7 @@ public class FrontFeeler : MonoBehaviour {
 
 			_euler += _speed * Time.deltaTime;
 
-			if((_euler >= maxRot && _speedTarget < 0) || (_euler < maxRot) || ((_euler <= minRot && _speedTarget > 0) || (_euler > minRot))) {
+			if(((_euler >= maxRot && _speedTarget < 0) || (_euler < maxRot)) && ((_euler <= minRot && _speedTarget > 0) || (_euler > minRot))) {
 
 				_transform.localEulerAngles = new Vector3(_transform.localEulerAngles.x, _transform.localEulerAngles.y, _euler);
 

@@ -44,7 +44,7 @@ public class Grass : MonoBehaviour {
 
         if(_rot >= maxRot || _rot <= minRot) {
 
-            speed = -speed * -1;
+            speed = -speed;
 
         }
 

@@ -55,7 +55,7 @@ public class GrunzelLegSegment : MonoBehaviour {
 
             }
 
-			if((_euler >= maxRot && _speedTarget < 0) || (_euler < maxRot) || ((_euler <= minRot && _speedTarget > 0) || (_euler > minRot))) {
+			if(((_euler >= maxRot && _speedTarget < 0) || (_euler < maxRot)) && ((_euler <= minRot && _speedTarget > 0) || (_euler > minRot))) {
 
 				_transform.eulerAngles = new Vector3(_transform.eulerAngles.x, _transform.eulerAngles.y, _euler);
 

@@ -28,8 +28,9 @@ public class LeafDrop : MonoBehaviour {
 			lL.GetComponent<Leaves>().ySpeed = Random.Range (0.1f, 1.0f);
 			float newAlpha = Random.Range (0.1f,0.8f);
 			tk2dSprite newSprite = lL.GetComponent<tk2dSprite>();
+			Color rLC = rL.GetComponent<tk2dSprite>().color;
 			newSprite.scale = new Vector3(1,1,1);
-			newSprite.color = new Color(newSprite.color.r,newSprite.color.g,newSprite.color.b,newAlpha);
+			newSprite.color = new Color(rLC.r,rLC.g,rLC.b,newAlpha);
 			yield return new WaitForSeconds(Random.Range(2f,4f));
 		}
 	}

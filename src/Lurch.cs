@@ -240,7 +240,7 @@ public class Lurch : MonoBehaviour {
 	IEnumerator SlowRotate () {
 		speedUp = false;
 		while (rotateSpeed > 0) {
-			rotateSpeed -= 80;
+			rotateSpeed = Mathf.Max(rotateSpeed - 80, 0);
 			yield return null;
 		}
 	}
@@ -392,6 +392,7 @@ public class Lurch : MonoBehaviour {
 			whirAud.Play();
 			rotateSpeed = 1000;
 			StartCoroutine("ShowSpikes");
+			speedUp = true;
 			StartCoroutine("SpeedUp");
 			
 			

@@ -21,6 +21,12 @@ public class RateMePluginExample : MonoBehaviour {
 		RateMe.setRemindMeDelay(new System.TimeSpan(0, 0, 0, 30));	
 	}
 	
+	void OnDestroy () {
+		RateMeListener.OnRateClickedEvent -= OnRateClicked;
+		RateMeListener.OnRemindMeClickedEvent -= OnRemindMeClicked;
+		RateMeListener.OnCancelClickedEvent -= OnCancelClicked;
+	}
+	
 	
 	void OnGUI()
 	{

@@ -179,8 +179,7 @@ public class Tutorial : MonoBehaviour
 							StartCoroutine("Wobble", 3);
 							StartCoroutine("NextPage", 1);
 						}
-
-						if(hit.collider == menuCol)
+						else if(hit.collider == menuCol)
 						{
 							menuLoaded = true;
 							StartCoroutine("Wobble", 1);

@@ -143,9 +143,13 @@ public class JobTests
 		Assert.Equal(3.3f, Vec(Show(lines, "cloud1", 1), "position")[0], 1);
 		Assert.True(Vec(Show(lines, "leaf(Clone)", 1), "position")[1] < Vec(Show(lines, "leaf(Clone)"), "position")[1]);
 		Assert.Equal("False", Word(Show(lines, "leaf(Clone)", 2), "active"));
-		lines = Run("", Level, "wait", "1.1", "show", "sparkle(Clone)", "wait", "1.7", "show", "sparkle(Clone)");
+		lines = Run("", Level, "wait", "1.1", "show", "sparkle(Clone)", "wait", "1.7", "show", "sparkle(Clone)", "wait", "3", "show", "sparkle(Clone)");
 		Assert.Equal("True", Word(Show(lines, "sparkle(Clone)"), "active"));
 		Assert.Equal("False", Word(Show(lines, "sparkle(Clone)", 1), "active"));
+		Assert.Equal("False", Word(Show(lines, "sparkle(Clone)", 2), "active"));
+		// Pooled leaves come back as big or mini ones; a big one keeps its own colour.
+		Run("", "MainMenu", "wait", "30");
+		Assert.All(((tk2dSprite[])UnityEngine.Object.FindObjectsOfType(typeof(tk2dSprite))).Where(s => s.GetComponent<Leaves>() && s.scale.x == 1f), s => Assert.Equal(1f, s.color.r));
 	}
 
 	[Fact]

@@ -136,10 +136,12 @@ public class RuleTests
 
 	[Fact]
 	public void PauseFreezesTheTimerAndSlidesTheMenuInUntilPressedAgain() {
-		List<string> lines = Run("", Steps(Start, "wait 1 click pauseButton wait 1 show scoreIndicator show pauseMenu wait 2 show scoreIndicator click pauseButton wait 1 show scoreIndicator"));
-		string[] times = Enumerable.Range(0, 3).Select(i => Word(Show(lines, "scoreIndicator", i), "text")).ToArray();
+		List<string> lines = Run("", Steps(Start, "wait 1 click pauseButton wait 1 show scoreIndicator show pauseMenu wait 2 show scoreIndicator click pauseButton wait 1 show scoreIndicator click pauseButton wait 0.1 click pauseButton wait 1 show scoreIndicator"));
+		string[] times = Enumerable.Range(0, 4).Select(i => Word(Show(lines, "scoreIndicator", i), "text")).ToArray();
 		Assert.Equal(times[0], times[1]);
 		Assert.True(Num(times[2]) < Num(times[1]));
+		// A resume within the pause's quarter second keeps the timer running.
+		Assert.InRange(Num(times[2]) - Num(times[3]), 1f, 1.3f);
 		Assert.Equal(1.12f, Vec(Show(lines, "pauseMenu"), "position")[0], 1);
 	}
 
