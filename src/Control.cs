@@ -9,7 +9,7 @@ public class Control : MonoBehaviour {
 	public GameObject tWall;
 	
 	public float timeLeft = 1.0f;
-	Color targLoadBlocker = new Color(0f, 0f, 0f, 0f);
+	Color targColorFilter = new Color(0f, 0f, 0f, 0f);
 	float startTime = 15f;
 	
 	public float speed = 5f;
@@ -436,18 +436,18 @@ public class Control : MonoBehaviour {
 			break;
 			
 			case 1:
-				targLoadBlocker = new Color32(81, 23, 80, 66);
+				targColorFilter = new Color32(81, 23, 80, 66);
 			break;
 			
 			case 2:
-				targLoadBlocker = new Color32(119, 74, 0, 73);
+				targColorFilter = new Color32(119, 74, 0, 73);
 			break;
 			
 			case 3:
-				targLoadBlocker =  new Color32(50, 65, 80, 86);
+				targColorFilter =  new Color32(50, 65, 80, 86);
 			break;
 		}
-		colorFilter.color = targLoadBlocker;
+		colorFilter.color = targColorFilter;
 	}
 
 	IEnumerator FadeIn () {
