@@ -26,7 +26,7 @@ public class Bloodsuckers : MonoBehaviour {
 	public AudioClip chew1;
 	public AudioClip chew2;
 	public AudioClip chew3;
-	AudioClip[] ch;
+	AudioClip[] chews;
 	AudioClip rChew;
 	
 	public AudioSource childAud;
@@ -92,11 +92,11 @@ public class Bloodsuckers : MonoBehaviour {
 		spl[2] = spl3;
 		rSpl = spl[Random.Range(0, spl.Length)];
 		
-		ch = new AudioClip[3];
-		ch[0] = chew1;
-		ch[1] = chew2;
-		ch[2] = chew3;
-		rChew = ch[Random.Range(0, ch.Length)];
+		chews = new AudioClip[3];
+		chews[0] = chew1;
+		chews[1] = chew2;
+		chews[2] = chew3;
+		rChew = chews[Random.Range(0, chews.Length)];
 		
 		origY = t.localPosition.y;
 		

@@ -22,24 +22,24 @@ public class EndScreen : MonoBehaviour {
 
 	private bool clicked = false;
 
-	private Camera c;
+	private Camera cam;
 	private float xVal = 1;
 	private float yVal = 1;
 
 	void Start() {
 
-        c = camera;
+        cam = camera;
 
-        float aspect = c.aspect;
+        float aspect = cam.aspect;
 
         if(aspect == 0.75f) {
 
-            c.orthographicSize = 2.65f;
+            cam.orthographicSize = 2.65f;
 
         }
         else {
 
-            c.orthographicSize = 3f;
+            cam.orthographicSize = 3f;
 
         }
 
@@ -210,7 +210,7 @@ public class EndScreen : MonoBehaviour {
 
 			if(Input.GetMouseButtonDown(0)) {
 
-				Ray ray = c.ScreenPointToRay(Input.mousePosition);
+				Ray ray = cam.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;
 
 				if(Physics.Raycast(ray, out hit, 20)) {

@@ -6,8 +6,8 @@ public class FadeSplats : MonoBehaviour {
     public bool tutorial;
     public bool dontFade;
 
-    tk2dAnimatedSprite s;
-    tk2dAnimatedSprite t;
+    tk2dAnimatedSprite sprite;
+    tk2dAnimatedSprite childSprite;
 
     Transform tr;
 
@@ -16,21 +16,21 @@ public class FadeSplats : MonoBehaviour {
         if(!tr) {
 
             tr = transform;
-            s = gameObject.GetComponent<tk2dAnimatedSprite>();
+            sprite = gameObject.GetComponent<tk2dAnimatedSprite>();
 
-            foreach(Transform Child in transform) {
+            foreach(Transform child in transform) {
 
-                t = Child.GetComponent<tk2dAnimatedSprite>();
+                childSprite = child.GetComponent<tk2dAnimatedSprite>();
 
             }
 
         }
 
-        s.color = new Color(1f, 1f, 1f, 0.8f);
-        t.color = new Color(1f, 1f, 1f, 0.8f);
+        sprite.color = new Color(1f, 1f, 1f, 0.8f);
+        childSprite.color = new Color(1f, 1f, 1f, 0.8f);
 
-        t.Play();
-        s.Play();
+        childSprite.Play();
+        sprite.Play();
 
 		StartCoroutine("FadeOut");
 		
@@ -48,16 +48,16 @@ public class FadeSplats : MonoBehaviour {
 
 		yield return new WaitForSeconds(2f);
 
-		while(s.color.a > 0) {
+		while(sprite.color.a > 0) {
 
-            float sA = s.color.a;
-            float tA = t.color.a;
+            float sA = sprite.color.a;
+            float tA = childSprite.color.a;
 
             sA -= 0.01f;
             tA -= 0.01f;
 
-			s.color = new Color(s.color.r, s.color.g, s.color.b, sA);
-			t.color = new Color(t.color.r, t.color.g, t.color.b, tA);
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sA);
+			childSprite.color = new Color(childSprite.color.r, childSprite.color.g, childSprite.color.b, tA);
 
 			yield return null;
 
@@ -69,8 +69,8 @@ public class FadeSplats : MonoBehaviour {
 
         }
 
-        s.color = new Color(1f, 1f, 1f, 0.8f);
-        t.color = new Color(1f, 1f, 1f, 0.8f);
+        sprite.color = new Color(1f, 1f, 1f, 0.8f);
+        childSprite.color = new Color(1f, 1f, 1f, 0.8f);
 
 		PoolManager.Pools["GameStuff"].Despawn(tr);
 

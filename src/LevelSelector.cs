@@ -137,9 +137,9 @@ public class LevelSelector : MonoBehaviour {
 				float power = 5000.0F;
 				Vector3 explosionPos = ray.origin;
 				Collider[] colliders = Physics.OverlapSphere (explosionPos, radius);
-				foreach (Collider hit2 in colliders) {
-					if (hit2.rigidbody && hit2.rigidbody.tag == "g")
-						hit2.rigidbody.AddExplosionForce (power, explosionPos, radius, 0.0F); 
+				foreach (Collider nearby in colliders) {
+					if (nearby.rigidbody && nearby.rigidbody.tag == "g")
+						nearby.rigidbody.AddExplosionForce (power, explosionPos, radius, 0.0F); 
 				}
 			}
 			yield return null;

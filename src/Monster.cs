@@ -45,8 +45,8 @@ public class Monster : MonoBehaviour {
 	
 	public Transform grass;
 	
-	private AudioClip[] ch;
-	private AudioClip[] g;
+	private AudioClip[] chews;
+	private AudioClip[] belches;
 	private AudioClip[] screech;
 	
 	public AudioClip belch1;
@@ -164,14 +164,14 @@ public class Monster : MonoBehaviour {
 		m[3] = m4;
 		m[4] = m5;
 		
-		g = new AudioClip[2];
-		g[0] = belch1;
-		g[1] = belch2;
+		belches = new AudioClip[2];
+		belches[0] = belch1;
+		belches[1] = belch2;
 		
-		ch = new AudioClip[3];
-		ch[0] = chew1;
-		ch[1] = chew2;
-		ch[2] = chew3;
+		chews = new AudioClip[3];
+		chews[0] = chew1;
+		chews[1] = chew2;
+		chews[2] = chew3;
 		
 		eyes = new Eyes[7];
 		eyes[0] = p1;
@@ -189,8 +189,8 @@ public class Monster : MonoBehaviour {
 		screech[3] = screech4;
 		
 		if (!endScreen) {
-			foreach (Eyes i in eyes) {
-				i.lurch = lurch.transform;
+			foreach (Eyes eye in eyes) {
+				eye.lurch = lurch.transform;
 			}
 		}
 		
@@ -333,7 +333,7 @@ public class Monster : MonoBehaviour {
 	IEnumerator Chew() {
 		nextPoint = topPoint;
 		
-		AudioClip rBurp = g[Random.Range(0, g.Length)];
+		AudioClip rBurp = belches[Random.Range(0, belches.Length)];
 		
 		childAud.clip = rBurp;
 
@@ -341,7 +341,7 @@ public class Monster : MonoBehaviour {
 		
 		while (meatNum > 0) {
 			if (!aud.isPlaying) {
-				AudioClip rChew = ch[Random.Range(0, ch.Length)];
+				AudioClip rChew = chews[Random.Range(0, chews.Length)];
 				aud.clip = rChew;
 				aud.Play();
 			}

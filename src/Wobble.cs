@@ -10,19 +10,19 @@ public class Wobble : MonoBehaviour {
 
 	float yVal = 1f;
 	float xVal = 1f;
-	tk2dSprite t;
+	tk2dSprite sprite;
 
 	public bool wobbleChild;
 	public tk2dSprite child;
 
 	void Start () {
-		t = GetComponent<tk2dSprite> ();
+		sprite = GetComponent<tk2dSprite> ();
 	}
 
 	void Update () {
 		// A factor of 2 per second is slow, about 3% of the gap per frame at 60 fps, so the
 		// short-lived targets blend into a soft wobble instead of being reached.
-		t.scale = Vector3.Lerp (t.scale, new Vector3 (xVal, yVal, 1), 2f * Time.deltaTime);
+		sprite.scale = Vector3.Lerp (sprite.scale, new Vector3 (xVal, yVal, 1), 2f * Time.deltaTime);
 		if (wobbleChild)
 			child.scale = Vector3.Lerp (child.scale, new Vector3 (xVal, yVal, 1), 2f * Time.deltaTime);
 	}
