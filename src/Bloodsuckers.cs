@@ -67,8 +67,7 @@ public class Bloodsuckers : MonoBehaviour {
 		if(!isTutorial)
 		cScript = Camera.main.GetComponent<Control>();
 		
-		tk2dSprite ts = this.GetComponent<tk2dSprite>();
-		ts.scale = new Vector3(1, 1, 1);
+		GetComponent<tk2dSprite>().scale = new Vector3(1, 1, 1);
 		
 		frontAnim.scale = new Vector3(1, 1, 1);
 		// Random phase between 0 and π/2 for the sine bob in Update.
@@ -229,8 +228,7 @@ public class Bloodsuckers : MonoBehaviour {
 		// calling Fail.
 		if(isTutorial)
 		{
-		GameObject newG = newS.gameObject;
-		FadeSplats newFade = newG.AddComponent<FadeSplats>();
+		FadeSplats newFade = newS.gameObject.AddComponent<FadeSplats>();
 		newFade.tutorial = true;
 		newFade.StartCoroutine("OnSpawned");
 		tutorialScript.StartCoroutine("NextPage", 1);

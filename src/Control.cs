@@ -571,13 +571,10 @@ public class Control : MonoBehaviour {
 		StartCoroutine("PlaySound");
 		WinLoseMenu winMenuScript = menu.GetComponent<WinLoseMenu>();
 		winMenuScore = winMenuScript.score;
-		TextMesh quit = winMenuScript.quit;
-		TextMesh retry = winMenuScript.retry;
-		TextMesh next = winMenuScript.next;
 		chosenButton = false;
-		Collider qR = quit.collider;
-		Collider rR = retry.collider;
-		Collider nR = next.collider;
+		Collider qR = winMenuScript.quit.collider;
+		Collider rR = winMenuScript.retry.collider;
+		Collider nR = winMenuScript.next.collider;
 		Collider fb = winMenuScript.fb.collider;
 		Collider tw = winMenuScript.tw.collider;
 		tk2dSprite st1 = winMenuScript.star1;
@@ -684,11 +681,9 @@ public class Control : MonoBehaviour {
 		Transform menu = PoolManager.Pools["GameStuff"].Spawn(loseMenu.transform, new Vector3(0.25f, 2.67f, -15f), Quaternion.identity);
 		StartCoroutine("PlaySound");
 		WinLoseMenu winMenuScript = menu.GetComponent<WinLoseMenu>();
-		TextMesh quit = winMenuScript.quit;
-		TextMesh retry = winMenuScript.retry;
 		chosenButton = false;
-		Collider qR = quit.collider;
-		Collider rR = retry.collider;
+		Collider qR = winMenuScript.quit.collider;
+		Collider rR = winMenuScript.retry.collider;
 		while(!chosenButton) {
 			if(!paused && Input.GetMouseButtonDown(0)) {
 				Ray ray2 = cam.ScreenPointToRay(Input.mousePosition);

@@ -50,14 +50,8 @@ public class FadeSplats : MonoBehaviour {
 
 		while(sprite.color.a > 0) {
 
-            float sA = sprite.color.a;
-            float tA = childSprite.color.a;
-
-            sA -= 0.01f;
-            tA -= 0.01f;
-
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sA);
-			childSprite.color = new Color(childSprite.color.r, childSprite.color.g, childSprite.color.b, tA);
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sprite.color.a - 0.01f);
+			childSprite.color = new Color(childSprite.color.r, childSprite.color.g, childSprite.color.b, childSprite.color.a - 0.01f);
 
 			yield return null;
 

@@ -28,7 +28,7 @@ public class Leaves : MonoBehaviour {
 	void Update () {
 		ySpeed = Mathf.Lerp(ySpeed, yTarg, 2*Time.deltaTime);
 
-		t.position = new Vector3(t.position.x,(Mathf.Lerp(t.position.y, t.position.y - ySpeed, 1*Time.deltaTime)), t.position.z);
+		t.position = new Vector3(t.position.x, Mathf.Lerp(t.position.y, t.position.y - ySpeed, 1*Time.deltaTime), t.position.z);
 		t.position += Vector3.right*xSpeed*Time.deltaTime;
 		xSpeed = Mathf.Lerp (xSpeed, newX, changeSpeed*Time.deltaTime);
 		if (xSpeed < 0) {

@@ -299,7 +299,7 @@ public class LevelSelector : MonoBehaviour {
 			loadBlocker.color = new Color(loadBlocker.color.r, loadBlocker.color.g, loadBlocker.color.b, loadBlocker.color.a+0.1f);
 			yield return null;
 		}
-		if(!(isMenu)){
+		if(!isMenu){
 			Application.LoadLevel (world+" "+lNum.ToString());
 		}
 		else{

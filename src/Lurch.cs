@@ -298,8 +298,7 @@ public class Lurch : MonoBehaviour {
 		woodSpray.transform.parent = null;
 		woodSpray.enableEmission = false;
 		if (isTutorial) {
-			GameObject newG = newS.gameObject;
-			FadeSplats newFade = newG.AddComponent<FadeSplats>();
+			FadeSplats newFade = newS.gameObject.AddComponent<FadeSplats>();
 			newFade.tutorial = true;
 			newFade.StartCoroutine("OnSpawned");
 		}
@@ -339,7 +338,7 @@ public class Lurch : MonoBehaviour {
 			cScript.StartCoroutine("SawKill");
 		}
 		if (tutMode == 2) {
-			tutorialScript.StartCoroutine("NextPage", (1));
+			tutorialScript.StartCoroutine("NextPage", 1);
 		}
 		if (gameObject.activeInHierarchy) {PoolManager.Pools["LevelPool"].Despawn(t);}
 	}
@@ -367,7 +366,7 @@ public class Lurch : MonoBehaviour {
 	}
 	
 	void Update () {
-		spikes.Rotate(new Vector3(0, 0, 1)*(float)rotateSpeed*Time.deltaTime);
+		spikes.Rotate(new Vector3(0, 0, 1)*rotateSpeed*Time.deltaTime);
 	}
 	
 	void FixedUpdate () {

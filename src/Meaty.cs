@@ -115,8 +115,8 @@ public class Meaty : MonoBehaviour {
 		yield return new WaitForSeconds(0.02f);
 		moving = false;
 		StartCoroutine("Meat");
-		if (other.gameObject.activeInHierarchy) {
-			other.gameObject.GetComponent<Lurch>().StartCoroutine("HitMeat", t.position);
+		if (other.activeInHierarchy) {
+			other.GetComponent<Lurch>().StartCoroutine("HitMeat", t.position);
 		}
 	}
 }

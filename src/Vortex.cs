@@ -51,7 +51,7 @@ public class Vortex : MonoBehaviour
 		aud.clip = vorOut;
 		aud.Play();
 		
-		Rigidbody bTC = bT.transform.GetComponent<Rigidbody>();
+		Rigidbody bTC = bT.GetComponent<Rigidbody>();
 		bTC.isKinematic = true;
 		smokeOut.Play();
 		

@@ -101,8 +101,8 @@ public class WinLoseMenu : MonoBehaviour {
 		// with transparent stars for FadeStars to bring in.
 		if (next) {
 				nextT.localScale = new Vector3 (0f, 0f, 1);
-				fb.localScale = (new Vector3 (0, 0, 1));
-				tw.localScale = (new Vector3 (0, 0, 1));
+				fb.localScale = new Vector3 (0, 0, 1);
+				tw.localScale = new Vector3 (0, 0, 1);
 				score.text = null;
 				isWin = true;
 				star1.color = new Color (1f, 1f, 1f, 0f);
