@@ -456,14 +456,14 @@ public class Monster : MonoBehaviour {
 			yield break;
 		}
 		
-		if (usedScreeches.Count >= 4) {
+		if (usedScreeches.Count >= screech.Length) {
 			usedScreeches.RemoveRange(0, usedScreeches.Count);
 		}
 		
-		int rScreech = Random.Range(0, 4);
+		int rScreech = Random.Range(0, screech.Length);
 		
 		while (usedScreeches.Contains(rScreech)) {
-			rScreech = Random.Range(0, 4);
+			rScreech = Random.Range(0, screech.Length);
 			yield return null;
 		}
 		
